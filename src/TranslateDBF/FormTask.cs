@@ -7,7 +7,7 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 
-using MapDB.DBF;
+using static MapDB.DBF;
 using Translate;
 using Microsoft.Win32;
 using System.Diagnostics;
@@ -442,7 +442,7 @@ namespace TranslateDBF
 		private void FormTask_Load(object sender, System.EventArgs e)
 		{
 			tr=new OnlineTranslator();
-			tr.progress=new Progress(this.Progress);
+			tr.progress=new OnlineTranslator.Progress(this.Progress);
 			Translate.BaseTrans.diagMessage=new DiagMessage(DiagMessage);
 
 			comboEncode_ru.DataSource=Enum.GetNames(typeof (eEncod));
