@@ -13,7 +13,7 @@ namespace Translate
             string s = en_text;
             string enLanguage = "en";
             string nlLanguage = "ru";
-            string url = "http://api.microsofttranslator.com/v2/Http.svc/Translate?appId=" + appId + "&text=" + s + "&from=" + enLanguage + "&to=" + nlLanguage;
+            string url = "http://api.microsofttranslator.com/v2/Http.svc/Translate?appId=" + appId + "&text=" + System.Uri.EscapeDataString(s) + "&from=" + enLanguage + "&to=" + nlLanguage;
             string html = en_text;
             html = BING_trans.ConvertStreamTostring(BING_trans.GetHttpStream(url));
             if (html != null && html.Length > 68 && html[0] == '<')

@@ -199,6 +199,8 @@ namespace TranslateDBF
                             break;
                     }
                     string[] wordt = ss.Split(new char[] { '*' });
+                    // если частей перевода не столько, сколько слов в серии, то их не сопоставить со словами - серия не переведена
+                    if (wordt.Length != j) wordt = new string[0];
                     for (int k = 0; k < wordt.Length; k++)
                     {
                         wordt[k]=wordt[k].Trim();

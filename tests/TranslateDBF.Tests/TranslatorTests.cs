@@ -23,15 +23,24 @@ namespace TranslateDBF.Tests
         [InlineData(eEngine.GoogleAndBING)]
         public void EngineTranslatesNewWordsAndLocalDictionaryKeepsItsOwn(eEngine engine)
         {
-            string path = Helpers.MakeDbf(Helpers.NewFolder(), "engine", "Main Street", "Red River", "Old Mill", "Old Mill");
+            string path = Helpers.MakeDbf(Helpers.NewFolder(), "engine", "Main Street", "Red River", "Old Mill", "Old Mill", "Bay+Lake");
             StringDictionary local = new StringDictionary();
             local.Add("old mill", "Старая мельница");
             OnlineTranslator tr = new OnlineTranslator { Engine = engine, ЗаменаСлов = false, ЛокальныйСловарь = local };
             Translate(tr, path);
 
-            Assert.Equal(new[] { "главная улица", "красный река", "Старая мельница", "Старая мельница" }, Helpers.Column(path, "NAME_rus"));
-            Assert.Equal(new[] { "Main Street", "Red River", "Old Mill", "Old Mill" }, Helpers.Column(path, "NAME"));
+            Assert.Equal(new[] { "главная улица", "красный река", "Старая мельница", "Старая мельница", "залив+озеро" }, Helpers.Column(path, "NAME_rus"));
+            Assert.Equal(new[] { "Main Street", "Red River", "Old Mill", "Old Mill", "Bay+Lake" }, Helpers.Column(path, "NAME"));
             Assert.True(tr.ЛокальныйСловарьИзменен);
+        }
+
+        [Fact]
+        public void PiecesThatDoNotMatchTheBatchAreNotAttachedToItsWords()
+        {
+            // "<br>" is the separator of a batch: the engine gives back three pieces for the two words
+            string path = Helpers.MakeDbf(Helpers.NewFolder(), "pieces", "North<br>Bay", "Main Street");
+            Translate(new OnlineTranslator { Engine = eEngine.BING, ЗаменаСлов = false }, path);
+            Assert.Equal(new string[] { null, null }, Helpers.Column(path, "NAME_rus"));
         }
 
         [Fact]
