@@ -550,15 +550,14 @@ namespace TranslateDBF
 					{
 						if (dlg.ТолькоДобавленныеСтроки) 
 						{
-							StringDictionary стараяВерсияСловаря = new StringDictionary();
-							StringDictionary сохраняемыйСловарь = new StringDictionary();
-							сохраняемыйСловарь = OnlineTranslator.LoadDict(LocalDictPath(""));
+							StringDictionary добавленныеСтроки = new StringDictionary();
+							StringDictionary стараяВерсияСловаря = OnlineTranslator.LoadDict(LocalDictPath(""));
 							foreach(System.Collections.DictionaryEntry kv in tr.ЛокальныйСловарь)
 							{
-								if ( !сохраняемыйСловарь.ContainsKey((string)kv.Key) )
-                                    стараяВерсияСловаря.Add((string)kv.Key , (string)kv.Value);
+								if ( !стараяВерсияСловаря.ContainsKey((string)kv.Key) )
+                                    добавленныеСтроки.Add((string)kv.Key , (string)kv.Value);
 							}
-							OnlineTranslator.SaveDict(стараяВерсияСловаря,LocalDictPath(dlg.Словарь));
+							OnlineTranslator.SaveDict(добавленныеСтроки,LocalDictPath(dlg.Словарь));
 						}
 						else
 						{
