@@ -10,12 +10,10 @@ namespace Translate
 
             //http://www.microsofttranslator.com/dev/
 
-            string s = en_text;
             string enLanguage = "en";
-            string nlLanguage = "ru";
-            string url = "http://api.microsofttranslator.com/v2/Http.svc/Translate?appId=" + appId + "&text=" + System.Uri.EscapeDataString(s) + "&from=" + enLanguage + "&to=" + nlLanguage;
-            string html = en_text;
-            html = BING_trans.ConvertStreamTostring(BING_trans.GetHttpStream(url));
+            string ruLanguage = "ru";
+            string url = "http://api.microsofttranslator.com/v2/Http.svc/Translate?appId=" + appId + "&text=" + System.Uri.EscapeDataString(en_text) + "&from=" + enLanguage + "&to=" + ruLanguage;
+            string html = BING_trans.ConvertStreamTostring(BING_trans.GetHttpStream(url));
             if (html != null && html.Length > 68 && html[0] == '<')
             {
                 html = html.Substring(68, html.Length - 68 - 9);
