@@ -102,22 +102,18 @@ namespace TranslateDBF
             StringDictionary baseDict = null;
             if (ЗаменаСлов) baseDict = LoadDict(Application.StartupPath + "\\words\\basedict.txt");
 
-            DataRow row;
-
             // выбрать все строковые ячейки
             // проверить, есть ли строка в словаре, если нет, то добавить
             List<string> list = new List<string>();
             List<string> listl = new List<string>();
 
-            foreach (DataRow w in t.Rows)
+            foreach (DataRow row in t.Rows)
             {
-                row = w;
                 foreach (int j in cols)
                 {
-                    int jc=j;
-                    if (!row.IsNull(jc))
+                    if (!row.IsNull(j))
                     {
-                        string s = GetStrValue(row[jc]);
+                        string s = GetStrValue(row[j]);
                         string sl = s.ToLowerInvariant();
                         if (!listl.Contains(sl)) // если в списке на перевод сотсоит только из разных прописных и строчных объединим
                         {
@@ -216,9 +212,8 @@ namespace TranslateDBF
                 } while (i <= imax);
             }
 
-            foreach (DataRow w in t.Rows)
+            foreach (DataRow row in t.Rows)
             {
-                row = w;
                 for (int j = 0; j < n; j++)
                 {
                     int jc = cols[j];
