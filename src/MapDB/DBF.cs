@@ -31,7 +31,7 @@ namespace MapDB
             int nrec = BitConverter.ToInt32(b, 4);
             int headLen = BitConverter.ToUInt16(b, 8);
             int recLen = BitConverter.ToUInt16(b, 10);
-            if (headLen > b.Length || (long)headLen + (long)nrec * recLen > b.Length)
+            if (headLen > b.Length || headLen + (long)nrec * recLen > b.Length)
                 throw new Exception("Файл DBF поврежден: размер файла меньше указанного в заголовке");
 
             DataTable t = new DataTable(Path.GetFileNameWithoutExtension(path));
